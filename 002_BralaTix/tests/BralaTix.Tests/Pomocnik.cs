@@ -47,7 +47,7 @@ namespace BralaTix.Tests
     {
         /// <summary>
         /// Runs an action that opens modal windows; answers each window, in order, with the given
-        /// result and returns their titles and texts, one string a window.
+        /// result (Cancel past them) and returns their titles and texts, one string a window.
         /// </summary>
         public static string[] Zamykaj(Action akcja, params DialogResult[] odpowiedzi) => Zamykaj(akcja, null, odpowiedzi);
 
@@ -61,16 +61,16 @@ namespace BralaTix.Tests
                 timer.Tick += (s, e) =>
                 {
                     Form okno = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !odpowiedziane.Contains(f));
-                    if (okno == null || teksty.Count >= odpowiedzi.Length)
+                    if (okno == null)
                         return;
                     odpowiedziane.Add(okno);
                     FieldInfo trescPola = okno.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    string tresc = trescPola != null ? (string)trescPola.GetValue(okno) : string.Join("\n", Teksty(okno));
-                    DialogResult odpowiedz = odpowiedzi[teksty.Count];
+                    string tresc = trescPola != null ? (string)trescPola.GetValue(okno) : string.Join("\n", Wszystkie(okno).OfType<TextBox>().Select(t => t.Text));
+                    DialogResult odpowiedz = teksty.Count < odpowiedzi.Length ? odpowiedzi[teksty.Count] : DialogResult.Cancel;
                     teksty.Add(okno.Text + "\n" + tresc);
                     if (wpisz != null)
                         Wszystkie(okno).OfType<TextBox>().First().Text = wpisz;
-                    Button przycisk = Przyciski(okno).FirstOrDefault(b => b.DialogResult == odpowiedz);
+                    Button przycisk = Wszystkie(okno).OfType<Button>().FirstOrDefault(b => b.DialogResult == odpowiedz);
                     if (przycisk != null)
                         przycisk.PerformClick();
                     else
@@ -84,11 +84,5 @@ namespace BralaTix.Tests
 
         private static IEnumerable<Control> Wszystkie(Control rodzic) =>
             rodzic.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Wszystkie(c)));
-
-        private static IEnumerable<string> Teksty(Form okno) =>
-            Wszystkie(okno).OfType<TextBox>().Select(t => t.Text);
-
-        private static IEnumerable<Button> Przyciski(Form okno) =>
-            Wszystkie(okno).OfType<Button>();
     }
 }

@@ -135,7 +135,7 @@ namespace BralaTix.Tests
             {
                 starter.UruchomRaport(raport, "Zestawienie", "Biuro", false);
                 starter.Info("komunikat");
-            }, DialogResult.OK);
+            });
 
             Assert.Empty(okna);
             Assert.False(raport.ShowPrintMarginsWarning);
