@@ -1,4 +1,3 @@
-using System;
 using BralaTix;
 using DevExpress.XtraReports.Parameters;
 using Extensions;

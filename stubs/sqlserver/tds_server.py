@@ -14,12 +14,12 @@ import struct
 
 import psycopg2
 
-PRELOGIN, LOGIN7, SQL_BATCH, RPC, ATTENTION, TRANSACTION, REPLY = 0x12, 0x10, 0x01, 0x03, 0x06, 0x0E, 0x04
+PRELOGIN, LOGIN7, SQL_BATCH, RPC, ATTENTION, REPLY = 0x12, 0x10, 0x01, 0x03, 0x06, 0x04
 RESET_CONNECTION = 0x08 | 0x10
-DONE, DONEPROC, DONEINPROC = 0xFD, 0xFE, 0xFF
-DONE_MORE, DONE_ERROR, DONE_COUNT, DONE_ATTN = 0x01, 0x02, 0x10, 0x20
+DONE, DONEPROC = 0xFD, 0xFE
+DONE_ERROR, DONE_COUNT, DONE_ATTN = 0x02, 0x10, 0x20
 CURCMD = {"SELECT": 0xC1, "INSERT": 0xC3, "DELETE": 0xC4, "UPDATE": 0xC5}
-# Latin1_General, case- accent- kana- and width-insensitive: the default collation of the server.
+# Latin1_General (LCID 0x0409, sort 52), case-, kana- and width-insensitive: the server's default collation.
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])
 NVARCHAR, INTN, BITN, FLTN = 0xE7, 0x26, 0x68, 0x6D
 PG_INT4, PG_INT8, PG_BOOL, PG_FLOAT = (21, 23), (20,), (16,), (700, 701)
