@@ -42,7 +42,7 @@ namespace BralaTix
 	
         public static object PoleTabeli(DevExpress.DataAccess.Sql.SqlDataSource sds, string nazwaTabeli, string nazwaKolumny, int nrWiersza)
         {
-            return DajPole(sds.Result, nazwaTabeli, nazwaKolumny, nrWiersza);
+            return sds.Result[nazwaTabeli][nrWiersza][nazwaKolumny];
         }
 
         public static void OdczytajParametry(ParameterCollection parametry, string daneXml)
