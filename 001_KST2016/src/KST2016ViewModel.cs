@@ -127,7 +127,7 @@ namespace KST2016
             // Template rows with an empty 2016 symbol or the marker "X" are dropped here, so they
             // never count as new, renamed or rate-changed.
             List<KstListKst> pListaZmian = pKstReader.ReadKSTFromXMLFile().kst.Select(e => e)
-                .Where(e => e.symbkst_2016.Trim().Length > 0 && e.symbkst_2016.ToUpper() != "X").ToList();
+                .Where(e => e.symbkst_2016.Trim().Length > 0 && e.symbkst_2016.Trim().ToUpper() != "X").ToList();
 
             // On a database error this returns an empty list, so every template entry is then
             // classed as new and nothing is listed for blocking.
@@ -265,7 +265,7 @@ namespace KST2016
                     OleDbCommand cnnCommandSetOff = new OleDbCommand("set null off", cnn);
                     // This must run before the SELECT on the same connection, so the settings it
                     // applies are in effect when the rows are read.
-                    cnnCommandSetOff.ExecuteReader();
+                    cnnCommandSetOff.ExecuteNonQuery();
 
                     DataTable _dtbl = new DataTable();
                     _dtbl.Load(cnnCommSelect.ExecuteReader());

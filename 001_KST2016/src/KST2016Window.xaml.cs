@@ -67,13 +67,15 @@ namespace KST2016
             string file = "pdf\\LiderEST_opis_zmian_9_50.pdf";
             try
             {
-                Process proc = new Process();
-                // A bare file name starts through the shell, which opens it in whatever program is
-                // associated with PDF files; if there is none, Start throws and the message below
-                // appears.
-                ProcessStartInfo psi = new ProcessStartInfo(file);
-                proc.StartInfo = psi;
-                proc.Start();
+                using (Process proc = new Process())
+                {
+                    // A bare file name starts through the shell, which opens it in whatever program
+                    // is associated with PDF files; if there is none, Start throws and the message
+                    // below appears.
+                    ProcessStartInfo psi = new ProcessStartInfo(file);
+                    proc.StartInfo = psi;
+                    proc.Start();
+                }
             }
             catch (System.Exception ex)
             {

@@ -405,10 +405,7 @@ namespace KST2016
                     OleDbCommand cmd = new OleDbCommand("SELECT MAX(idkst) as idkstmax FROM KST", con);
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    // This runs through ExecuteReader instead of ExecuteNonQuery. The reader it
-                    // returns is not read or closed before the next command runs on the
-                    // connection.
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -452,7 +449,7 @@ namespace KST2016
 
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -490,7 +487,7 @@ namespace KST2016
 
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -530,7 +527,7 @@ namespace KST2016
                     cmd.Parameters.AddWithValue("@symbkst", symbkst);
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -570,7 +567,7 @@ namespace KST2016
                     cmd.Parameters.AddWithValue("@symbkst", symbkst);
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -610,7 +607,7 @@ namespace KST2016
                     cmd.Parameters.AddWithValue("@idkst", idkst);
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
-                    cmdSetNullOff.ExecuteReader();
+                    cmdSetNullOff.ExecuteNonQuery();
                     DataTable dt = new DataTable();
                     dt.Load(cmd.ExecuteReader());
                     if (dt.Rows.Count > 0)
@@ -678,9 +675,12 @@ namespace KST2016
                             {
                                 // pobranie id starych i nowch kst
                                 idkst2010 = GetIdKST2010(kst2010);
-                                // GetIdKST returns 0 when the new symbol is absent, and that 0 is
-                                // the value that would be written to the assets.
+                                // Both lookups return 0 when the symbol is absent. Then no asset is
+                                // moved: an old id of 0 would pick the unassigned assets, and a new
+                                // id of 0 would be written to them.
                                 idkst = GetIdKST(kst2016);
+                                if (idkst2010 == 0 || idkst == 0)
+                                    continue;
 
                                 // wykonujemy aktualizację tabel srodkow
                                 // pobieramy srodki dla ktorych trzeba zaktualizować idkst

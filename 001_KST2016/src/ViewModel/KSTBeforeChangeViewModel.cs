@@ -34,7 +34,7 @@ namespace KST2016.ViewModel
 
                     // Runs before the select on the same open connection.
                     OleDbCommand cmd_runtime1 = new OleDbCommand("set null off", conn);
-                    var reader = cmd_runtime1.ExecuteReader();
+                    cmd_runtime1.ExecuteNonQuery();
 
                     DataTable transactionsRS = new DataTable();
                     // Loading into a DataTable reads all rows before the loop.
