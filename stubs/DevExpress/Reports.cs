@@ -62,13 +62,18 @@ namespace DevExpress.XtraReports.UI
         }
     }
 
-    public class ReportPrintTool
+    public class ReportPrintTool : System.IDisposable
     {
         private readonly XtraReport report;
 
         public ReportPrintTool(XtraReport report)
         {
             this.report = report;
+        }
+
+        /// <summary>The stand-in holds no window or printer between calls, so there is nothing to release.</summary>
+        public void Dispose()
+        {
         }
 
         public bool AutoShowParametersPanel { get; set; } = true;

@@ -28,7 +28,7 @@ INSERT INTO dbo.etapyprodukcji VALUES ('CIE', 'Cięcie'), ('SZY', 'Szycie'), ('P
 
 -- Readable only by the application role.
 CREATE TABLE dbo.sejf (obiekt varchar(30), klasa varchar(20), wartosc varchar(100));
-INSERT INTO dbo.sejf VALUES ('WALUTA', 'PARAMETR', 'PLN'), ('KONTO', 'PARAMETR', 'C''13100');
+INSERT INTO dbo.sejf VALUES ('WALUTA', 'PARAMETR', 'PLN'), ('KONTO', 'PARAMETR', 'C''13100'), ('MIEJSCA', 'PARAMETR', '2');
 
 GRANT SELECT, INSERT, UPDATE, DELETE ON dbo.firma, dbo.etapyprodukcji TO bralatix, raporty;
 REVOKE ALL ON dbo.sejf FROM PUBLIC;

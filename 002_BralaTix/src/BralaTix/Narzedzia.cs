@@ -169,7 +169,7 @@ namespace BralaTix
             SqlCommand cmd = new SqlCommand(SQLstring, conn);
             cmd.Parameters.AddWithValue("@obiekt", NazwaParametru ?? "");
             string wartosc = (string)cmd.ExecuteScalar();
-            if (wartosc.Substring(1, 1) == "'")
+            if (wartosc != null && wartosc.Length > 1 && wartosc.Substring(1, 1) == "'")
                 wartosc = wartosc.Substring(2, wartosc.Length - 2);
             return wartosc;
         }

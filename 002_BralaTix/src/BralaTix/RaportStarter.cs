@@ -55,18 +55,22 @@ namespace BralaTix
                 switch (spec)
                 {
                     case "OKNO" :
-                        ReportPrintTool printTool = new ReportPrintTool(raport);
-                        printTool.AutoShowParametersPanel = false;
-                        raport.CreateDocument();
-                        printTool.ShowPreviewDialog();
+                        using (ReportPrintTool printTool = new ReportPrintTool(raport))
+                        {
+                            printTool.AutoShowParametersPanel = false;
+                            raport.CreateDocument();
+                            printTool.ShowPreviewDialog();
+                        }
                         break;
                     case "DRUK":
-                        ReportPrintTool printTool1 = new ReportPrintTool(raport);
-                        raport.CreateDocument();
-                        if (nazwaDrukarki == "?")
-                            printTool1.PrintDialog();
-                        else
-                            printTool1.Print(nazwaDrukarki);
+                        using (ReportPrintTool printTool1 = new ReportPrintTool(raport))
+                        {
+                            raport.CreateDocument();
+                            if (nazwaDrukarki == "?")
+                                printTool1.PrintDialog();
+                            else
+                                printTool1.Print(nazwaDrukarki);
+                        }
                         break;
                     case "PDF":
                         string plikZbiorczyPDF = nazwaDrukarki;
@@ -82,9 +86,11 @@ namespace BralaTix
                         {
                             if (PokazPDF)
                             {
-                                var process = new System.Diagnostics.Process();
-                                process.StartInfo.FileName = plikZbiorczyPDF;
-                                process.Start(); 
+                                using (var process = new System.Diagnostics.Process())
+                                {
+                                    process.StartInfo.FileName = plikZbiorczyPDF;
+                                    process.Start();
+                                }
                             }
                         }
                         else

@@ -22,9 +22,11 @@ namespace Extensions
         public static void DrukujDoPDF(this IRunReport myInterface, string plikPDF)
         {
             myInterface.ExportToPdf(plikPDF);
-            var process = new System.Diagnostics.Process();
-            process.StartInfo.FileName = plikPDF;
-            process.Start();
+            using (var process = new System.Diagnostics.Process())
+            {
+                process.StartInfo.FileName = plikPDF;
+                process.Start();
+            }
         }
         public static void UruchomRaport2(this IRunReport myInterface, XtraReport raport, string nazwaDrukarki)
         { 
@@ -34,12 +36,13 @@ namespace Extensions
             }
             else 
             {
-                var printToolXlsx = new ReportPrintTool(raport);
-
-                if (nazwaDrukarki == "")
-                    printToolXlsx.ShowRibbonPreviewDialog();
-                else
-                    printToolXlsx.Print(nazwaDrukarki);
+                using (var printToolXlsx = new ReportPrintTool(raport))
+                {
+                    if (nazwaDrukarki == "")
+                        printToolXlsx.ShowRibbonPreviewDialog();
+                    else
+                        printToolXlsx.Print(nazwaDrukarki);
+                }
             }
         }
       }

@@ -52,6 +52,8 @@ namespace BralaTix.Tests
             {
                 Assert.Equal("13100", Narzedzia.DajParametr("KONTO", polaczenie));
                 Assert.Equal("PLN", Narzedzia.DajParametr("WALUTA", polaczenie));
+                Assert.Equal("2", Narzedzia.DajParametr("MIEJSCA", polaczenie));
+                Assert.Null(Narzedzia.DajParametr("BRAK", polaczenie));
             }
         }
 
