@@ -23,9 +23,9 @@ namespace KST2016
                 // log files and the PDF guide resolve there whatever folder the program was
                 // started from.
                 System.IO.Directory.SetCurrentDirectory(katalogUruchomienia);            
-                string verion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Trim();
+                string version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Trim();
 
-                Logger.ProgramLog("Uruchomiono program v." + verion);
+                Logger.ProgramLog("Uruchomiono program v." + version);
 
                 if (System.Environment.GetCommandLineArgs().Length > 0)
                 {

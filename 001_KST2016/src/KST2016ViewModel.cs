@@ -126,7 +126,7 @@ namespace KST2016
 
             // Template rows with an empty 2016 symbol or the marker "X" are dropped here, so they
             // never count as new, renamed or rate-changed.
-            List<KstListKst> pListaZmian = pKstReader.ReadKSTFromXMLFile().kst.Select(e => e)
+            List<KstListKst> pListaZmian = pKstReader.ReadKSTFromXMLFile().kst
                 .Where(e => e.symbkst_2016.Trim().Length > 0 && e.symbkst_2016.Trim().ToUpper() != "X").ToList();
 
             // On a database error this returns an empty list, so every template entry is then
@@ -168,7 +168,7 @@ namespace KST2016
                 pItemNowyKST.Symbkst = symb2016;
                 // If the database holds the same symbol more than once, the last matching row wins
                 // for name and rate.
-                foreach (var item in listaKSTzLiderEST.Select(e => e).Where(e => e.Symbkst == symb2016))
+                foreach (var item in listaKSTzLiderEST.Where(e => e.Symbkst == symb2016))
                 {
                     pItemNowyKST.Nazwa = item.Nazwa.Trim();
                     pItemNowyKST.Stopa = item.Stopa;
@@ -210,7 +210,7 @@ namespace KST2016
             foreach (KSTLiderESTItem itemKSTLiderEST in listaKSTzLiderEST.Where(e => ZnajdzPozycjeDoZablokowania(e)).ToList())
             {
                 string symbkst = itemKSTLiderEST.Symbkst.Trim();
-                string nazwaStanowisko = itemKSTLiderEST.Nazwa;
+                string nazwa = itemKSTLiderEST.Nazwa;
                 string blokada = itemKSTLiderEST.Blokada;
 
                 //dodaj tylko te pozycje, które są liczbowe
@@ -218,7 +218,7 @@ namespace KST2016
                 {
                     KST2016Item pItemNowyKST = new KST2016Item();
                     pItemNowyKST.Symbkst = symbkst;
-                    pItemNowyKST.Nazwa = nazwaStanowisko;
+                    pItemNowyKST.Nazwa = nazwa;
                     pItemNowyKST.TypZmiany = "DOZABLOKOWANIA";
                     pItemNowyKST.Blokada = blokada;
 
@@ -363,9 +363,6 @@ namespace KST2016
 
             if (czyDostosowac)
             {
-                message = $"Zmiany w bazie danych: {Variables.LiderESTPath.Trim()}";
-                // This line replaces the message set just above, so only the separator version is
-                // written to the log.
                 message = $"{System.Environment.NewLine}{string.Concat(Enumerable.Repeat("-", 100))}Zmiany w bazie danych: {Variables.LiderESTPath.Trim()}";
                 Logger.LogPrzetwarzania(message);
 

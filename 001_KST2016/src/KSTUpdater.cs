@@ -31,7 +31,6 @@ namespace KST2016
                     "Kopia klasyfikacji przed zmianami została już wykonana i nie można wykonać jej ponownie!",
                     "");
                 MessageBox.Show("Kopia klasyfikacji przed zmianami została już wykonana i nie można wykonać jej ponownie!");
-                ;
             }
             else
             {
@@ -75,9 +74,9 @@ namespace KST2016
         {
             int RowNumber = 0;
             List<KST2016Item> lista =
-                viewModel.KST2016List.Select(n => n)
+                viewModel.KST2016List
                     .Where(n => n.TypZmiany == "ZMIANANAZWY")
-                    .ToList(); ;
+                    .ToList();
 
             try
             {
@@ -90,15 +89,13 @@ namespace KST2016
                     foreach (KST2016Item item in lista)
                     {
                         String nowanazwa = item.Nazwa2016.Trim();
-                        Encoding utf16 = Encoding.GetEncoding(1250);
+                        Encoding win1250 = Encoding.GetEncoding(1250);
                         Encoding unicode = Encoding.Unicode;
                         byte[] unicodebytes = unicode.GetBytes(nowanazwa);
-                        Encoding.Convert(unicode, utf16, unicodebytes);
+                        Encoding.Convert(unicode, win1250, unicodebytes);
 
                         String staranazwa = item.Nazwa.Trim();
                         String kst2016 = item.Symbkst.Trim();
-                        String nowegstu = item.Symbkst2016.Trim();
-                        Decimal stopa = item.Stopa2016;
                         String powiazaniekst2010 = item.PowiazanieKST2010.Trim();
                         String zmianaZnaczenia = item.ZmianaZnaczenia.Trim();
                         String NowyOpis = "";
@@ -175,9 +172,9 @@ namespace KST2016
         {
             int RowNumber = 0;
             List<KST2016Item> lista =
-                viewModel.KST2016List.Select(n => n)
+                viewModel.KST2016List
                     .Where(n => n.Stopa2016 > 0)
-                    .ToList(); ;
+                    .ToList();
 
             try
             {
@@ -244,9 +241,9 @@ namespace KST2016
         {
             int RowNumber = 0;
             List<KST2016Item> lista =
-                viewModel.KST2016List.Select(n => n)
+                viewModel.KST2016List
                     .Where(n => n.TypZmiany == "NOWA")
-                    .ToList(); ;
+                    .ToList();
 
             // GetLastIdKST returns 0 for an empty table or on error, so numbering then starts at
             // 1. For example, with a maximum of 412 the new rows get 413, 414 and so on.
@@ -263,10 +260,10 @@ namespace KST2016
                         // 414.
                         idkst += 1;
                         String nowanazwa = item.Nazwa2016.Trim();
-                        Encoding utf16 = Encoding.GetEncoding(1250);
+                        Encoding win1250 = Encoding.GetEncoding(1250);
                         Encoding unicode = Encoding.Unicode;
                         byte[] unicodebytes = unicode.GetBytes(nowanazwa);
-                        Encoding.Convert(unicode, utf16, unicodebytes);
+                        Encoding.Convert(unicode, win1250, unicodebytes);
 
                         String kst2016 = item.Symbkst2016.Trim();
                         Decimal stopa = item.Stopa2016;
@@ -338,9 +335,9 @@ namespace KST2016
         {
             int RowNumber = 0;
             List<KST2016Item> lista =
-                viewModel.KST2016List.Select(n => n)
+                viewModel.KST2016List
                     .Where(n => n.TypZmiany == "DOZABLOKOWANIA")
-                    .ToList(); ;
+                    .ToList();
 
             try
             {
@@ -401,7 +398,6 @@ namespace KST2016
             {
                 using (OleDbConnection con = new OleDbConnection(connectionString))
                 {
-                    result = 0;
                     OleDbCommand cmd = new OleDbCommand("SELECT MAX(idkst) as idkstmax FROM KST", con);
                     con.Open();
                     OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", con);
@@ -522,7 +518,6 @@ namespace KST2016
             {
                 using (OleDbConnection con = new OleDbConnection(connectionString))
                 {
-                    result = 0;
                     OleDbCommand cmd = new OleDbCommand("SELECT idkst FROM KST2010 where symbkst = ?", con);
                     cmd.Parameters.AddWithValue("@symbkst", symbkst);
                     con.Open();
@@ -562,7 +557,6 @@ namespace KST2016
             {
                 using (OleDbConnection con = new OleDbConnection(connectionString))
                 {
-                    result = 0;
                     OleDbCommand cmd = new OleDbCommand("SELECT idkst FROM KST where symbkst = ?", con);
                     cmd.Parameters.AddWithValue("@symbkst", symbkst);
                     con.Open();
@@ -615,11 +609,8 @@ namespace KST2016
                         foreach (DataRow dr in dt.Rows)
                         {
                             Srodek item = new Srodek();
-                            String val = dr["symbsrodka"].ToString().Trim();
-                            String val2 = dr["nazwa"].ToString().Trim();
-
-                            item.symbsrodka = val;
-                            item.nazwa = val2;
+                            item.symbsrodka = dr["symbsrodka"].ToString().Trim();
+                            item.nazwa = dr["nazwa"].ToString().Trim();
                             result.Add(item);
                         }
                     }
@@ -647,9 +638,9 @@ namespace KST2016
             // codes must already be inserted, before this runs.
             int RowNumber = 0;
             List<KST2016Item> lista =
-                viewModel.KST2016List.Select(n => n)
+                viewModel.KST2016List
                     .Where(n => n.ZmianaSrodkiAutomat == "TAK")
-                    .ToList(); ;
+                    .ToList();
             int idkst2010 = 0;
             int idkst = 0;
 

@@ -26,17 +26,17 @@ namespace KST2016
             InitializeComponent();
 
             
-            KST2016.kstReader czytu = new kstReader();
-            viewModel = czytu.ReadKSTFromXMLFile();
+            KST2016.kstReader pKstReader = new kstReader();
+            viewModel = pKstReader.ReadKSTFromXMLFile();
             this.DataContext = viewModel;
         }
 
         private void cmdReadDate_Click(object sender, RoutedEventArgs e)
         {
-            KST2016.kstReader czyta = new kstReader();
+            KST2016.kstReader pKstReader = new kstReader();
             // The result is not kept, so the read has no visible effect unless it fails and shows
             // a message.
-            czyta.ReadKSTFromXMLFile();
+            pKstReader.ReadKSTFromXMLFile();
         }
 
         private void btnWymien_Click(object sender, RoutedEventArgs e)

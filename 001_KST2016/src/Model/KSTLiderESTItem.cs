@@ -1,9 +1,7 @@
-using KST2016.Model;
-
 namespace KST2016.Model
 {
     /// <summary>
-    /// One row of the KST2010 table; Blokada is never set by the loader.
+    /// One row of the KST table, or of its KST2010 backup; Blokada is set only when read from KST.
     /// </summary>
     public class KSTLiderESTItem
     {

@@ -1,11 +1,9 @@
 using KST2016.Model;
-using KST2016.Views;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using System.Windows;
-using System.Windows.Documents;
 
 
 namespace KST2016.ViewModel
@@ -33,16 +31,16 @@ namespace KST2016.ViewModel
                     conn.Open();
 
                     // Runs before the select on the same open connection.
-                    OleDbCommand cmd_runtime1 = new OleDbCommand("set null off", conn);
-                    cmd_runtime1.ExecuteNonQuery();
+                    OleDbCommand cmdSetNullOff = new OleDbCommand("set null off", conn);
+                    cmdSetNullOff.ExecuteNonQuery();
 
-                    DataTable transactionsRS = new DataTable();
+                    DataTable dt = new DataTable();
                     // Loading into a DataTable reads all rows before the loop.
-                    transactionsRS.Load(cmd.ExecuteReader());
+                    dt.Load(cmd.ExecuteReader());
 
-                    if (transactionsRS.Rows.Count > 0)
+                    if (dt.Rows.Count > 0)
                     {
-                        foreach (DataRow row in transactionsRS.Rows)
+                        foreach (DataRow row in dt.Rows)
                         {
                             KSTLiderESTItem item = new KSTLiderESTItem();
 
