@@ -60,8 +60,8 @@ namespace BralaTix
                 plikWKodzie, metoda, linia, kolumna);
 
             DateTime czasbledu = DateTime.Now;
-            string koledatiatazgodamidlog = czasbledu.ToString();
-            string linia3 = Environment.NewLine + koledatiatazgodamidlog + Environment.NewLine + Environment.NewLine + linia2 + Environment.NewLine + Linia + Environment.NewLine + Environment.NewLine;
+            string czasbleduTekst = czasbledu.ToString();
+            string linia3 = Environment.NewLine + czasbleduTekst + Environment.NewLine + Environment.NewLine + linia2 + Environment.NewLine + Linia + Environment.NewLine + Environment.NewLine;
             try
             {
                 System.IO.File.AppendAllText(nazwaPliku, linia3);
@@ -95,11 +95,11 @@ namespace BralaTix
             //jeden ogólny plik na informacje o tym co się właśnie w programie
             //wykonało, z nazwą i wersją programu.
             string nazwaPliku = "ProgramLog.txt";
-            DateTime czasbledu = DateTime.Now;
-            string koledatiatazgodamidlog = czasbledu.ToString();
+            DateTime chwila = DateTime.Now;
+            string chwilaTekst = chwila.ToString();
             string nazwaWersja = NazwaWersjaDll();
             string nazwaWersjaApp = NazwaWersjaProgramu();
-            string linia3 = String.Format("{0} {1} {2} {3} {4}  {5}", koledatiatazgodamidlog,  nazwaWersjaApp,  nazwaWersja, Environment.NewLine, message, Environment.NewLine);
+            string linia3 = String.Format("{0} {1} {2} {3} {4}  {5}", chwilaTekst,  nazwaWersjaApp,  nazwaWersja, Environment.NewLine, message, Environment.NewLine);
             try
             {
                 System.IO.File.AppendAllText(nazwaPliku, linia3);

@@ -220,15 +220,13 @@ namespace BralaTix
 
             byte key_byte;
 
-            char key_char, src_char, rslt_char;
+            char src_char, rslt_char;
 
             if (szyfrowanie)
 
             {
 
                 key_byte = (byte)(new Random().Next(0, 10000) % 255 + 1);
-
-                key_byte = Convert.ToByte(key_byte);
 
                 src_str = pass_str.PadRight(word_lngth);
 

@@ -63,13 +63,13 @@ namespace BralaTix
                         }
                         break;
                     case "DRUK":
-                        using (ReportPrintTool printTool1 = new ReportPrintTool(raport))
+                        using (ReportPrintTool printTool = new ReportPrintTool(raport))
                         {
                             raport.CreateDocument();
                             if (nazwaDrukarki == "?")
-                                printTool1.PrintDialog();
+                                printTool.PrintDialog();
                             else
-                                printTool1.Print(nazwaDrukarki);
+                                printTool.Print(nazwaDrukarki);
                         }
                         break;
                     case "PDF":

@@ -36,12 +36,12 @@ namespace Extensions
             }
             else 
             {
-                using (var printToolXlsx = new ReportPrintTool(raport))
+                using (var printTool = new ReportPrintTool(raport))
                 {
                     if (nazwaDrukarki == "")
-                        printToolXlsx.ShowRibbonPreviewDialog();
+                        printTool.ShowRibbonPreviewDialog();
                     else
-                        printToolXlsx.Print(nazwaDrukarki);
+                        printTool.Print(nazwaDrukarki);
                 }
             }
         }
