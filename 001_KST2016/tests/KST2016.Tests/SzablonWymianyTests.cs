@@ -31,7 +31,7 @@ namespace KST2016.Tests
                 Assert.NotNull(w.automat);
             });
 
-            var pominiete = wiersze.Where(w => w.symbkst_2016.Trim().Length == 0 || w.symbkst_2016.ToUpper() == "X").ToList();
+            var pominiete = wiersze.Where(w => w.symbkst_2016.Trim().Length == 0 || w.symbkst_2016.Trim().ToUpper() == "X").ToList();
             Assert.Contains(pominiete, w => w.symbkst_2016 == "");
             Assert.Contains(pominiete, w => w.symbkst_2016 == "X");
 
